@@ -121,13 +121,9 @@ public class Boss : MonoBehaviour
         myAnimator.speed *= 2f;
     }
 
-    /// <summary>
-    /// Divides by 4 while SpeedUpAttack multiplies by 2, so one of each leaves the animator at half
-    /// speed.
-    /// </summary>
     public void SlowDownAttack()
     {
-        myAnimator.speed /= 4f;
+        myAnimator.speed /= 2f;
     }
 
     private void OnTriggerEnter(Collider collider)

@@ -50,8 +50,8 @@ public class PlayerController : MonoBehaviour
             {
                 return 0f;
             }
-            Debug.Log("Player rotation = " + Vector2.Angle(Vector2.zero, myInstance.forward));
-            return Vector2.Angle(Vector2.zero, myInstance.forward);
+            Debug.Log("Player rotation = " + Vector2.Angle(Vector2.up, myInstance.forward));
+            return Vector2.Angle(Vector2.up, myInstance.forward);
         }
     }
 
@@ -183,6 +183,7 @@ public class PlayerController : MonoBehaviour
         if (auxAxis > 0)
         {
             myAnimator.SetBool("IsAttacking", true);
+            Attack();
             attackCooldownController.UseEffect(attackSpeed, EnableAttack);
             // The attack spawns one unit ahead along the last walking direction.
             Instantiate(attackPrefab, transform.position + forward, Quaternion.identity);
@@ -218,6 +219,7 @@ public class PlayerController : MonoBehaviour
 
     private void EnableAttack()
     {
+        EndAttack();
     }
 
     private void EnableMagic(int magicIndex)
@@ -271,7 +273,8 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Attack and EndAttack set canAttack; nothing in this file calls them.
+    /// Attack and EndAttack set canAttack: Update calls Attack, and EnableAttack calls EndAttack when
+    /// the attack's cooldown ends.
     /// </summary>
     private void Attack()
     {
