@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's player loop: the host-side members that Unity has no name for
 // (run a frame, hold an axis, press a key, set a field as a scene file does, empty the scene, print
 // it), all in this one place.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -45,9 +44,6 @@ namespace UnityEngine
             Input.axes[axisName] = value;
         }
 
-        /// <summary>
-        /// The key counts as pressed in the next frame only.
-        /// </summary>
         public static void PressKey(KeyCode key)
         {
             Input.keysDown.Add(key);
@@ -58,17 +54,8 @@ namespace UnityEngine
         /// </summary>
         public static void SetField(Component target, string fieldName, object value)
         {
-            for (Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(fieldName,
-                    BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (field != null)
-                {
-                    field.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, fieldName);
+            target.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .SetValue(target, value);
         }
 
         /// <summary>
@@ -180,24 +167,18 @@ namespace UnityEngine
         public static string Describe()
         {
             StringBuilder text = new StringBuilder();
-            foreach (GameObject gameObject in objects)
+            foreach (GameObject gameObject in objects.FindAll(o => o.activeSelf))
             {
-                if (!gameObject.activeSelf)
-                {
-                    continue;
-                }
-                Transform transform = gameObject.transform;
-                text.Append(Format("{0} ({1:0.##}, {2:0.##}) z={3:0.#}", gameObject.name, transform.position.x,
-                    transform.position.y, transform.rotation.eulerAngles.z));
+                Vector3 position = gameObject.transform.position;
+                text.Append(Format("{0} ({1:0.##}, {2:0.##}) z={3:0.#}", gameObject.name, position.x, position.y,
+                    gameObject.transform.rotation.eulerAngles.z));
                 foreach (Component component in gameObject.components)
                 {
-                    Rigidbody body = component as Rigidbody;
-                    Animator animator = component as Animator;
-                    if (body != null)
+                    if (component is Rigidbody body)
                     {
                         text.Append(Format(" velocity=({0:0.##}, {1:0.##})", body.velocity.x, body.velocity.y));
                     }
-                    else if (animator != null)
+                    else if (component is Animator animator)
                     {
                         foreach (KeyValuePair<string, object> parameter in animator.parameters)
                         {
@@ -205,17 +186,17 @@ namespace UnityEngine
                         }
                         text.Append(Format(" speed={0:0.##}", animator.speed));
                     }
-                    else if (component is Image)
+                    else if (component is Image image)
                     {
-                        text.Append(Format(" fill={0:0.##}", ((Image)component).fillAmount));
+                        text.Append(Format(" fill={0:0.##}", image.fillAmount));
                     }
-                    else if (component is Text)
+                    else if (component is Text label)
                     {
-                        text.Append(" text=\"" + ((Text)component).text + "\"");
+                        text.Append(" text=\"" + label.text + "\"");
                     }
-                    else if (component is Renderer)
+                    else if (component is Renderer renderer)
                     {
-                        Vector2 offset = ((Renderer)component).material.mainTextureOffset;
+                        Vector2 offset = renderer.material.mainTextureOffset;
                         text.Append(Format(" offset=({0:0.##}, {1:0.##})", offset.x, offset.y));
                     }
                 }

@@ -170,29 +170,24 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Finds a message by name whatever its access, also where a base class declares it.
+        /// Finds a message by name whatever its access, also where a base class declares it protected.
         /// </summary>
         internal void Call(string methodName, object value)
         {
-            for (Type type = GetType(); type != typeof(Component); type = type.BaseType)
+            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (method == null)
             {
-                MethodInfo method = type.GetMethod(methodName,
-                    BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (method == null)
-                {
-                    continue;
-                }
-                ParameterInfo[] parameters = method.GetParameters();
-                object[] arguments = null;
-                if (parameters.Length == 1)
-                {
-                    Type parameterType = parameters[0].ParameterType;
-                    arguments = new object[] { value is string && parameterType != typeof(string)
-                        ? Convert.ChangeType(value, parameterType, CultureInfo.InvariantCulture) : value };
-                }
-                method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, arguments, null);
                 return;
             }
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] arguments = null;
+            if (parameters.Length == 1)
+            {
+                Type parameterType = parameters[0].ParameterType;
+                arguments = new object[] { value is string && parameterType != typeof(string)
+                    ? Convert.ChangeType(value, parameterType, CultureInfo.InvariantCulture) : value };
+            }
+            method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, arguments, null);
         }
     }
 
@@ -256,18 +251,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value)
         {
             parameters[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            object value;
-            return parameters.TryGetValue(name, out value) ? (int)value : 0;
-        }
-
-        public bool GetBool(string name)
-        {
-            object value;
-            return parameters.TryGetValue(name, out value) && (bool)value;
         }
     }
 
