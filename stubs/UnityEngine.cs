@@ -71,7 +71,7 @@ namespace UnityEngine
         }
 
         public Transform transform { get; private set; }
-        public bool activeSelf { get; private set; }
+        internal bool activeSelf;
 
         /// <summary>
         /// The first object of that name, inactive templates included.
