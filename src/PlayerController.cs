@@ -60,7 +60,7 @@ public class PlayerController : MonoBehaviour
         get
         {
             // Needs a live player; unlike the other accessors there is no null check here.
-            return (float)myInstance.hitPoints / (float)myInstance.maxHitPoints;
+            return (float)myInstance.hitPoints / myInstance.maxHitPoints;
         }
     }
 
